@@ -23,7 +23,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 				return new DataModel.Path(str);
 			}
 
-			public static explicit operator string(DataModel.Path path)
+			public static implicit operator string(DataModel.Path path)
 			{
 				return path.str;
 			}
@@ -486,7 +486,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal static readonly DataModel.Path Path = ConfigParameters + Path2;
 
-			internal static readonly PluginIOFunctionLibrary.BinarySwitch DefaultValue = PluginIOFunctionLibrary.BinarySwitch.ON;
+			internal static readonly PluginIOFunctionLibrary.BinarySwitch DefaultValue = PluginIOFunctionLibrary.BinarySwitch.On;
 		}
 
 		internal static class CP_Threshold

@@ -266,7 +266,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
         private string CreateAssignment(string var, string path)
         {
-            return CreateAssignment(var, path, obj => Helpers.ToCode(obj));
+            return CreateAssignment(var, path, obj => Helpers.ToCode((IConvertible)obj));
         }
 
         private string CreateAssignment(string var, string path, Converter<object, string> convert)

@@ -34,7 +34,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
             val.Enabled = enabled;
         }
 
-        internal static torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionBlock GetFunctionBlock(IWorkingValue val)
+        internal static torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionBlock GetFunctionBlock(this IWorkingValue val)
         {
             IWorkingNode root = (IWorkingNode)((IWorkingElement)val).Root;
             IConsistentNode consistentElement = (IConsistentNode)((IWorkingElement)root).ConsistentElement;
