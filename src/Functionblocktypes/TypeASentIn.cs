@@ -69,6 +69,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
             block.AddOrSetConfigParameter(DataModel.CP_NibblesPerMessage.Name, DataModel.CP_NibblesPerMessage.DefaultValue(inventory));
             block.AddOrSetConfigParameter(DataModel.CP_EventGeneration.Name, DataModel.CP_EventGeneration.DefaultValue);
             block.AddOrSetConfigParameter(DataModel.CP_Threshold.Name, DataModel.CP_Threshold.DefaultValue);
+            block.AddOrSetConfigParameter(DataModel.CP_MeasurementPoint.Name, DataModel.CP_MeasurementPoint.DefaultValue);
             block.AddOrSetConfigParameter(DataModel.CP_LowPulseTicks.Name, DataModel.CP_LowPulseTicks.DefaultValue(inventory));
             block.AddOrSetConfigParameter(DataModel.CP_SynchronisationPulseHighTicks.Name, DataModel.CP_SynchronisationPulseHighTicks.DefaultValue(inventory));
             block.AddOrSetConfigParameter(DataModel.CP_ZeroNibbleHighTicks.Name, DataModel.CP_ZeroNibbleHighTicks.DefaultValue(inventory));
