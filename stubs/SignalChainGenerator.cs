@@ -273,27 +273,30 @@ namespace torneTec.HostCoreServer.SignalChainGenerator
             makeParticipants.ForEach(p => p.ProvideMakePhaseData());
             makeParticipants.ForEach(p => p.InitializeFinish());
 
+            // the code first: transfer functions add resource entries and declarations
+            var code = new StringBuilder();
+            foreach (string hook in Hooks)
+            {
+                code.AppendFormat("\nvoid {0}(void)\n{{\n", hook);
+                foreach (var tf in transferFunctions.Where(tf => tf.Item1 == hook))
+                {
+                    code.Append(tf.Item4(tf.Item2, tf.Item3));
+                }
+                code.Append("}\n");
+            }
+            foreach (var tf in transferFunctions.Where(tf => !Hooks.Contains(tf.Item1)))
+            {
+                code.AppendFormat("\n// {0}\n{1}", tf.Item1, tf.Item4(tf.Item2, tf.Item3));
+            }
             var source = new StringBuilder();
             imports.ForEach(header => source.AppendFormat("#include \"{0}\"\n", header));
             source.AppendLine();
-            declarations.ForEach(declaration => source.AppendLine(declaration));
             if (resourceEntries.Count > 0)
             {
                 source.AppendFormat("DsTResourceEntry g_ResourceMap[] = {{ {0} }};\n", string.Join(", ", resourceEntries));
             }
-            foreach (string hook in Hooks)
-            {
-                source.AppendFormat("\nvoid {0}(void)\n{{\n", hook);
-                foreach (var tf in transferFunctions.Where(tf => tf.Item1 == hook))
-                {
-                    source.Append(tf.Item4(tf.Item2, tf.Item3));
-                }
-                source.Append("}\n");
-            }
-            foreach (var tf in transferFunctions.Where(tf => !Hooks.Contains(tf.Item1)))
-            {
-                source.AppendFormat("\n// {0}\n{1}", tf.Item1, tf.Item4(tf.Item2, tf.Item3));
-            }
+            declarations.ForEach(declaration => source.AppendLine(declaration));
+            source.Append(code);
 
             ICoreMessageContainer messages = Messages = new CoreMessageContainer("Build");
             foreach (var participant in BuildParticipants.ToList())
