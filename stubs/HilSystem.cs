@@ -113,7 +113,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.HilSystem
                 { PropertyKeys.DigIn_UMax, electrical[1] },
                 { PropertyKeys.BoardProperties_ProtectionCurrent, electrical[2] }
             };
-            return new ChannelType(name, properties);
+            return new ChannelType(properties);
         }
     }
 }

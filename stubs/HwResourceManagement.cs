@@ -9,13 +9,10 @@ namespace torneTec.HostCoreServer.HwResourceManagement
     {
         private readonly IDictionary<string, object> properties;
 
-        internal ChannelType(string name, IDictionary<string, object> properties)
+        internal ChannelType(IDictionary<string, object> properties)
         {
-            Name = name;
             this.properties = properties;
         }
-
-        public string Name { get; private set; }
 
         public object GetPropertyValue(string key)
         {
