@@ -119,17 +119,7 @@ namespace torneTec.HostCoreServer
         public DataValue SetValue(string path, object value)
         {
             string[] names = path.Split('\\');
-            DataNode node = this;
-            for (int i = 0; i < names.Length - 1; i++)
-            {
-                object child;
-                if (!node.children.TryGetValue(names[i], out child))
-                {
-                    child = new DataNode(node);
-                    node.children.Add(names[i], child);
-                }
-                node = (DataNode)child;
-            }
+            DataNode node = ParentOf(names);
             object existing;
             if (node.children.TryGetValue(names[names.Length - 1], out existing))
             {
@@ -143,13 +133,25 @@ namespace torneTec.HostCoreServer
 
         public void Remove(string path)
         {
-            int last = path.LastIndexOf('\\');
+            string[] names = path.Split('\\');
+            ParentOf(names).children.Remove(names[names.Length - 1]);
+        }
+
+        // the node that holds the last of the names, created with the nodes above it where missing
+        private DataNode ParentOf(string[] names)
+        {
             DataNode node = this;
-            foreach (string name in path.Substring(0, Math.Max(last, 0)).Split('\\', StringSplitOptions.RemoveEmptyEntries))
+            for (int i = 0; i < names.Length - 1; i++)
             {
-                node = (DataNode)node.children[name];
+                object child;
+                if (!node.children.TryGetValue(names[i], out child))
+                {
+                    child = new DataNode(node);
+                    node.children.Add(names[i], child);
+                }
+                node = (DataNode)child;
             }
-            node.children.Remove(path.Substring(last + 1));
+            return node;
         }
     }
 

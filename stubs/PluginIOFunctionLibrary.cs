@@ -1,11 +1,11 @@
 // Stand-in for the host API: the plug-in IO function library (the host program can't be had here).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using torneTec.HostCoreServer.HwResourceManagement;
 using torneTec.HostCoreServer.IOFunctionLibrary.HilSystem;
+using torneTec.HostCoreServer.SignalChainGenerator;
 using torneTec.HostCoreServer.SystemConfiguration;
 
 namespace torneTec.HostCoreServer.PluginIOFunctionLibrary
@@ -272,26 +272,15 @@ namespace torneTec.HostCoreServer.PluginIOFunctionLibrary
         public const string AcDigIn = "AcDigIn";
     }
 
-    public class MinMaxRange<T> : IValueRange where T : IComparable<T>
+    public class MinMaxRange<T> : Range<T>, IValueRange where T : IComparable<T>
     {
-        public MinMaxRange(T min, T max)
+        public MinMaxRange(T min, T max) : base(min, max)
         {
-            Min = min;
-            Max = max;
         }
-
-        public T Min { get; private set; }
-
-        public T Max { get; private set; }
 
         public bool Contains(object value)
         {
             return value is T t && t.CompareTo(Min) >= 0 && t.CompareTo(Max) <= 0;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "{0}..{1}", Min, Max);
         }
     }
 
