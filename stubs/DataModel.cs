@@ -219,6 +219,10 @@ namespace torneTec.HostCoreServer
             {
                 return string.Format("{0} lies outside {1}", text, Range);
             }
+            if (newValue.Equals(Value))
+            {
+                return null; // an unchanged value raises nothing
+            }
             Value = newValue;
             DataModelHelper.userChange = true;
             try
