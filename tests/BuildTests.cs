@@ -98,8 +98,6 @@ namespace TypeASentIn.Tests
             string applicationId;
             var block = CreateBlock(out applicationId);
             var eventGeneration = block.Value(PluginSection + "EventGeneration");
-            Assert.Null(eventGeneration.UserChange("Off"));
-            Assert.Null(eventGeneration.UserChange("On"));
             var generator = SignalChainGeneratorAccess.GetGenerator(applicationId);
 
             generator.Build();

@@ -9,7 +9,7 @@ namespace TypeASentIn.Tests
     public class ConfigurationTests
     {
         [Fact]
-        public void AddBlockStructureAddsTheParametersWithTheChannelTypesDefaultsAndFunctionSentIn()
+        public void AddBlockStructureAddsTheParametersWithTheChannelTypesDefaultsAndFunctionsSentInAndSentInEvent()
         {
             var block = CreateBlock();
 
@@ -22,9 +22,10 @@ namespace TypeASentIn.Tests
             Assert.Equal(7, block.Value(PluginSection + "ZeroNibbleHighTicks").Value);
             Assert.Equal(20.0, block.Value(PluginSection + "TickPeriodTolerance").Value);
             Assert.Equal(3e-6, block.Value(PluginSection + "NominalTickPeriod").Value);
-            var sentIn = Assert.Single(block.Functions);
-            Assert.Equal("SentIn", sentIn.Name);
+            Assert.Equal(new[] { "SentIn", "SentInEvent" }, block.Functions.Select(function => function.Name));
+            var sentIn = block.Functions[0];
             Assert.Equal(new[] { "TickPeriod", "NibbleVector", "MessageCount", "Diagnostics" }, sentIn.Ports.Select(port => port.Name));
+            Assert.IsAssignableFrom<IPluginFunctionEventPort>(block.Functions[1].GetFunctionPort("Event"));
             var nibbleVector = (IPluginFunctionSignal)sentIn.GetFunctionPort("NibbleVector");
             Assert.Equal(6, nibbleVector.Width);
             Assert.Equal(new int[6], nibbleVector.InitialValue);
@@ -75,6 +76,7 @@ namespace TypeASentIn.Tests
             Assert.Equal(8, block.Value(NibbleVector + @"PortReadOnlyParameters\Width").Value);
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 0, 0 }, block.Value(NibbleVector + @"ConfigParameters\InitialValue").Value);
             Assert.Equal(new int[8], block.Value(NibbleVector + @"ConfigParameters\TA_Configuration\ReplaceValue").Value);
+            Assert.Equal(new int[8], block.Value(NibbleVector + @"ConfigParameters\TerminationValue").Value);
 
             Assert.Null(nibblesPerMessage.UserChange("3"));
             Assert.Equal(new[] { 1, 2, 3 }, block.Value(NibbleVector + @"ConfigParameters\InitialValue").Value);
@@ -116,13 +118,14 @@ namespace TypeASentIn.Tests
         }
 
         [Fact]
-        public void UserChangeOfChannelTypeMovesTheImaxRangeAndRefusesUnsupportedTypes()
+        public void UserChangeOfChannelTypeMovesTheImaxAndThresholdRangesAndRefusesUnsupportedTypes()
         {
             var block = CreateBlock();
             var channelType = block.Value(@"ConfigParameters\ChannelType");
 
             Assert.Null(channelType.UserChange("MultiIn"));
             Assert.Equal("0..2", block.Value(PluginSection + "Imax").Range.ToString());
+            Assert.Equal("0..60", block.Value(PluginSection + "Threshold").Range.ToString());
 
             Assert.NotNull(channelType.UserChange("CanIn"));
             Assert.Equal("MultiIn", channelType.Value);

@@ -135,6 +135,10 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
                     DataModel.F_SentIn.FP_Diagnostics.AbsoluteMin.Default,
                     DataModel.F_SentIn.FP_Diagnostics.AbsoluteMax.Default,
                     DataModel.F_SentIn.FP_Diagnostics.Unit, 3).ManagePortConfigurationParams();
+
+            // Event path, as EventGeneration defaults to On
+            var sentInEvent = block.AddToProxyNewFunction(DataModel.F_SentInEvent.Name, 1);
+            sentInEvent.AddToProxyNewFunctionEvent(block.ProxyManager, DataModel.F_SentInEvent.FP_Event.Name, 1);
         }
 
 
@@ -258,6 +262,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
             // Update all nibble length dependencies in function block (width = number of elements)
             Helpers.ResizeArrayWidth<int>(rootWorkingNode.GetValue(DataModel.F_SentIn.FP_NibbleVector.Initial.Path), width, DataModel.F_SentIn.FP_NibbleVector.Initial.Default(inventory));
             Helpers.ResizeArrayWidth<int>(rootWorkingNode.GetValue(DataModel.F_SentIn.FP_NibbleVector.Replace.Path), width, DataModel.F_SentIn.FP_NibbleVector.Initial.Default(inventory));
+            Helpers.ResizeArrayWidth<int>(rootWorkingNode.GetValue(DataModel.F_SentIn.FP_NibbleVector.Stop.Path), width, DataModel.F_SentIn.FP_NibbleVector.Stop.Default(inventory));
 
             DataModelHelper.UpdateWorkingStructure(workingValue);
         }
@@ -323,6 +328,8 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
             // Update digital in
             var currentParameter = root.GetValue(DataModel.CP_MaximumCurrent.Path);
             currentParameter.Range = new MinMaxDoubleRange(inventory.CurrentMin, inventory.CurrentMax);
+            var thresholdParameter = root.GetValue(DataModel.CP_Threshold.Path);
+            thresholdParameter.Range = new MinMaxDoubleRange(DataModel.CP_Threshold.MinRange(inventory), DataModel.CP_Threshold.MaxRange(inventory));
 
             block.UpdateWorkingStructure();
         }
