@@ -539,7 +539,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
                 ParentBlock.RegisterAsTARelevant();
             }
 
-            object val = ParentBlock.GetConfigParameterValue(DataModel.CP_EventGeneration.Path2);
+            object val = ParentBlock.GetConfigParameterValue(DataModel.CP_EventGeneration.ConfigParameterPath);
             this.eventEnable = (BinarySwitch)Enum.Parse(typeof(BinarySwitch), (string)val);
 
             IPluginFunctionEventPort eventPort = Helpers.GetEventPort(ParentBlock, DataModel.F_SentInEvent.FP_Event.Name, DataModel.F_SentInEvent.Name);

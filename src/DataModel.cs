@@ -467,9 +467,9 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 		{
 			internal static readonly DataModel.Path Name = (DataModel.Path)"NibblesPerMessage";
 
-			internal static readonly DataModel.Path Path2 = DataModel.PluginSection + Name;
+			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
-			internal static readonly DataModel.Path Path = ConfigParameters + Path2;
+			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
 			internal static readonly Func<Inventory, int> DefaultValue = (Inventory Inventory) => Inventory.NibblesPerMessageDefault;
 
@@ -482,9 +482,9 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 		{
 			internal static readonly DataModel.Path Name = (DataModel.Path)"EventGeneration";
 
-			internal static readonly DataModel.Path Path2 = DataModel.PluginSection + Name;
+			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
-			internal static readonly DataModel.Path Path = ConfigParameters + Path2;
+			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
 			internal static readonly PluginIOFunctionLibrary.BinarySwitch DefaultValue = PluginIOFunctionLibrary.BinarySwitch.On;
 		}
@@ -493,9 +493,9 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 		{
 			internal static readonly DataModel.Path Name = (DataModel.Path)"Threshold";
 
-			internal static readonly DataModel.Path Path2 = DataModel.PluginSection + Name;
+			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
-			internal static readonly DataModel.Path Path = ConfigParameters + Path2;
+			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
 			internal static readonly double DefaultValue = 2.5;
 
@@ -512,9 +512,9 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 		{
 			internal static readonly DataModel.Path Name = (DataModel.Path)"MeasurementPoint";
 
-			internal static readonly DataModel.Path Path2 = DataModel.PluginSection + Name;
+			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
-			internal static readonly DataModel.Path Path = ConfigParameters + Path2;
+			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
 			internal static readonly string DataType = "UInt32";
 
@@ -525,9 +525,9 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 		{
 			internal static readonly DataModel.Path Name = (DataModel.Path)"LowPulseTicks";
 
-			internal static readonly DataModel.Path Path2 = DataModel.PluginSection + Name;
+			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
-			internal static readonly DataModel.Path Path = ConfigParameters + Path2;
+			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
 			internal static readonly Func<Inventory, int> DefaultValue = (Inventory Inventory) => Inventory.LowTicksDefault;
 
@@ -544,9 +544,9 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 		{
 			internal static readonly DataModel.Path Name = (DataModel.Path)"SynchronisationPulseHighTicks";
 
-			internal static readonly DataModel.Path Path2 = DataModel.PluginSection + Name;
+			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
-			internal static readonly DataModel.Path Path = ConfigParameters + Path2;
+			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
 			internal static readonly Func<Inventory, int> DefaultValue = (Inventory Inventory) => Inventory.HighTicksSyncDefault;
 
@@ -563,9 +563,9 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 		{
 			internal static readonly DataModel.Path Name = (DataModel.Path)"ZeroNibbleHighTicks";
 
-			internal static readonly DataModel.Path Path2 = DataModel.PluginSection + Name;
+			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
-			internal static readonly DataModel.Path Path = ConfigParameters + Path2;
+			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
 			internal static readonly Func<Inventory, int> DefaultValue = (Inventory Inventory) => Inventory.ZeroTicksDefault;
 
@@ -582,9 +582,9 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 		{
 			internal static readonly DataModel.Path Name = (DataModel.Path)"TickPeriodTolerance";
 
-			internal static readonly DataModel.Path Path2 = DataModel.PluginSection + Name;
+			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
-			internal static readonly DataModel.Path Path = ConfigParameters + Path2;
+			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
 			internal static readonly Func<Inventory, double> DefaultValue = (Inventory Inventory) => Inventory.TickPeriodToleranceDefault;
 
@@ -601,9 +601,9 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 		{
 			internal static readonly DataModel.Path Name = (DataModel.Path)"NominalTickPeriod";
 
-			internal static readonly DataModel.Path Path2 = DataModel.PluginSection + Name;
+			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
-			internal static readonly DataModel.Path Path = ConfigParameters + Path2;
+			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
 			internal static readonly Func<Inventory, double> DefaultValue = (Inventory Inventory) => Inventory.NominalTickPeriodDefault;
 

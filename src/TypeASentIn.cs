@@ -158,49 +158,49 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
             var inventory = new Inventory(eInterface.ChannelType); 
             block.RootNode.GetValue(DataModelStrings.ConfigParameters + @"\" + DataModelStrings.ChannelType).ActionEvent += UpdateChannelTypeDependencies;
 
-            var nibblesPerMessageParameter = block.GetConfigParameter(DataModel.CP_NibblesPerMessage.Path2);
+            var nibblesPerMessageParameter = block.GetConfigParameter(DataModel.CP_NibblesPerMessage.ConfigParameterPath);
             nibblesPerMessageParameter.Range = new MinMaxRange<int>(
                 DataModel.CP_NibblesPerMessage.MinRange(inventory),
                 DataModel.CP_NibblesPerMessage.MaxRange(inventory));
             nibblesPerMessageParameter.ActionEvent += UpdateNibblesPerMessageDependecies_ValueChanged;
 
-            var thresholdParameter = block.GetConfigParameter(DataModel.CP_Threshold.Path2);
+            var thresholdParameter = block.GetConfigParameter(DataModel.CP_Threshold.ConfigParameterPath);
             thresholdParameter.Range = new MinMaxDoubleRange(
                 DataModel.CP_Threshold.MinRange(inventory),
                 DataModel.CP_Threshold.MaxRange(inventory));
             thresholdParameter.Unit = DataModel.CP_Threshold.Unit;
 
-            var lowPulseTicksParameter = block.GetConfigParameter(DataModel.CP_LowPulseTicks.Path2);
+            var lowPulseTicksParameter = block.GetConfigParameter(DataModel.CP_LowPulseTicks.ConfigParameterPath);
             lowPulseTicksParameter.Range = new MinMaxRange<int>(
                 DataModel.CP_LowPulseTicks.MinRange(inventory),
                 DataModel.CP_LowPulseTicks.MaxRange(inventory));
             lowPulseTicksParameter.Unit = DataModel.CP_LowPulseTicks.Unit;
 
-            var synchronisationPulseHighTicksParameter = block.GetConfigParameter(DataModel.CP_SynchronisationPulseHighTicks.Path2);
+            var synchronisationPulseHighTicksParameter = block.GetConfigParameter(DataModel.CP_SynchronisationPulseHighTicks.ConfigParameterPath);
             synchronisationPulseHighTicksParameter.Range = new MinMaxRange<int>(
                 DataModel.CP_SynchronisationPulseHighTicks.MinRange(inventory),
                 DataModel.CP_SynchronisationPulseHighTicks.MaxRange(inventory));
             synchronisationPulseHighTicksParameter.Unit = DataModel.CP_SynchronisationPulseHighTicks.Unit;
 
-            var zeroNibbleHighTicksParameter = block.GetConfigParameter(DataModel.CP_ZeroNibbleHighTicks.Path2);
+            var zeroNibbleHighTicksParameter = block.GetConfigParameter(DataModel.CP_ZeroNibbleHighTicks.ConfigParameterPath);
             zeroNibbleHighTicksParameter.Range = new MinMaxRange<int>(
                 DataModel.CP_ZeroNibbleHighTicks.MinRange(inventory),
                 DataModel.CP_ZeroNibbleHighTicks.MaxRange(inventory));
             zeroNibbleHighTicksParameter.Unit = DataModel.CP_ZeroNibbleHighTicks.Unit;
 
-            var tickPeriodToleranceParameter = block.GetConfigParameter(DataModel.CP_TickPeriodTolerance.Path2);
+            var tickPeriodToleranceParameter = block.GetConfigParameter(DataModel.CP_TickPeriodTolerance.ConfigParameterPath);
             tickPeriodToleranceParameter.Range = new MinMaxDoubleRange(
                 DataModel.CP_TickPeriodTolerance.MinRange(inventory),
                 DataModel.CP_TickPeriodTolerance.MaxRange(inventory));
             tickPeriodToleranceParameter.Unit = DataModel.CP_TickPeriodTolerance.Unit;
 
-            var nominalTickPeriodParameter = block.GetConfigParameter(DataModel.CP_NominalTickPeriod.Path2);
+            var nominalTickPeriodParameter = block.GetConfigParameter(DataModel.CP_NominalTickPeriod.ConfigParameterPath);
             nominalTickPeriodParameter.Range = new MinMaxDoubleRange(
                 DataModel.CP_NominalTickPeriod.MinRange(inventory),
                 DataModel.CP_NominalTickPeriod.MaxRange(inventory));
             nominalTickPeriodParameter.Unit = DataModel.CP_NominalTickPeriod.Unit;
 
-            var eventEnablerParameter = block.GetConfigParameter(DataModel.CP_EventGeneration.Path2);
+            var eventEnablerParameter = block.GetConfigParameter(DataModel.CP_EventGeneration.ConfigParameterPath);
             eventEnablerParameter.Range = EnumOperator.GetStringItemRange<BinarySwitch>();
             eventEnablerParameter.ActionEvent += UpdateEventEnableDependencies_ValueChanged;
             // Read-only parameters, defaults needs to be evaluated anyhow
