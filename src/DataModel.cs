@@ -121,7 +121,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 				{
 					internal static readonly DataModel.Path Name = DataModel.InitialValue;
 
-					internal static readonly Func<Inventory, double> Default = (Inventory Inventory) => Inventory.TickPeriodDefault;
+					internal static readonly Func<Inventory, double> Default = (Inventory inventory) => inventory.TickPeriodDefault;
 
 					internal static readonly DataModel.Path Path = DataModel.Functions + DataModel.F_SentIn.Name + DataModel.F_SentIn.FP_TickPeriod.BasePath + DataModel.ConfigParameters + Name;
 				}
@@ -130,7 +130,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 				{
 					internal static readonly DataModel.Path Name = DataModel.TerminationValue;
 
-					internal static readonly Func<Inventory, double> Default = (Inventory Inventory) => Inventory.TickPeriodDefault;
+					internal static readonly Func<Inventory, double> Default = (Inventory inventory) => inventory.TickPeriodDefault;
 
 					internal static readonly DataModel.Path Path = DataModel.Functions + DataModel.F_SentIn.Name + DataModel.F_SentIn.FP_TickPeriod.BasePath + DataModel.ConfigParameters + Name;
 				}
@@ -153,7 +153,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 				{
 					internal static readonly DataModel.Path Name = DataModel.AbsoluteMinValue;
 
-					internal static readonly Func<Inventory, double> Default = (Inventory Inventory) => Inventory.TickPeriodMin;
+					internal static readonly Func<Inventory, double> Default = (Inventory inventory) => inventory.TickPeriodMin;
 
 					internal static readonly DataModel.Path Path = DataModel.Functions + DataModel.F_SentIn.Name + DataModel.F_SentIn.FP_TickPeriod.BasePath + DataModel.ConfigParameters + Name;
 				}
@@ -162,7 +162,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 				{
 					internal static readonly DataModel.Path Name = DataModel.AbsoluteMaxValue;
 
-					internal static readonly Func<Inventory, double> Default = (Inventory Inventory) => Inventory.TickPeriodMax;
+					internal static readonly Func<Inventory, double> Default = (Inventory inventory) => inventory.TickPeriodMax;
 
 					internal static readonly DataModel.Path Path = DataModel.Functions + DataModel.F_SentIn.Name + DataModel.F_SentIn.FP_TickPeriod.BasePath + DataModel.ConfigParameters + Name;
 				}
@@ -186,7 +186,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 				{
 					internal static readonly DataModel.Path Name = DataModel.InitialValue;
 
-					internal static readonly Func<Inventory, int> Default = (Inventory Inventory) => Inventory.NibbleValueDefault;
+					internal static readonly Func<Inventory, int> Default = (Inventory inventory) => inventory.NibbleValueDefault;
 
 					internal static readonly DataModel.Path Path = DataModel.Functions + DataModel.F_SentIn.Name + DataModel.F_SentIn.FP_NibbleVector.BasePath + DataModel.ConfigParameters + Name;
 				}
@@ -195,7 +195,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 				{
 					internal static readonly DataModel.Path Name = DataModel.TerminationValue;
 
-					internal static readonly Func<Inventory, int> Default = (Inventory Inventory) => Inventory.NibbleValueDefault;
+					internal static readonly Func<Inventory, int> Default = (Inventory inventory) => inventory.NibbleValueDefault;
 
 					internal static readonly DataModel.Path Path = DataModel.Functions + DataModel.F_SentIn.Name + DataModel.F_SentIn.FP_NibbleVector.BasePath + DataModel.ConfigParameters + Name;
 				}
@@ -204,7 +204,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 				{
 					internal static readonly DataModel.Path Name = DataModel.TAConfiguration + DataModel.ReplaceValue;
 
-					internal static readonly Func<Inventory, int> Default = (Inventory Inventory) => Inventory.NibbleValueDefault;
+					internal static readonly Func<Inventory, int> Default = (Inventory inventory) => inventory.NibbleValueDefault;
 
 					internal static readonly DataModel.Path Path = DataModel.Functions + DataModel.F_SentIn.Name + DataModel.F_SentIn.FP_NibbleVector.BasePath + DataModel.ConfigParameters + Name;
 				}
@@ -227,7 +227,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 				{
 					internal static readonly DataModel.Path Name = DataModel.AbsoluteMinValue;
 
-					internal static readonly Func<Inventory, int> Default = (Inventory Inventory) => Inventory.NibbleValueMin;
+					internal static readonly Func<Inventory, int> Default = (Inventory inventory) => inventory.NibbleValueMin;
 
 					internal static readonly DataModel.Path Path = DataModel.Functions + DataModel.F_SentIn.Name + DataModel.F_SentIn.FP_NibbleVector.BasePath + DataModel.ConfigParameters + Name;
 				}
@@ -236,7 +236,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 				{
 					internal static readonly DataModel.Path Name = DataModel.AbsoluteMaxValue;
 
-					internal static readonly Func<Inventory, int> Default = (Inventory Inventory) => Inventory.NibbleValueMax;
+					internal static readonly Func<Inventory, int> Default = (Inventory inventory) => inventory.NibbleValueMax;
 
 					internal static readonly DataModel.Path Path = DataModel.Functions + DataModel.F_SentIn.Name + DataModel.F_SentIn.FP_NibbleVector.BasePath + DataModel.ConfigParameters + Name;
 				}
@@ -471,11 +471,11 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
-			internal static readonly Func<Inventory, int> DefaultValue = (Inventory Inventory) => Inventory.NibblesPerMessageDefault;
+			internal static readonly Func<Inventory, int> DefaultValue = (Inventory inventory) => inventory.NibblesPerMessageDefault;
 
-			internal static readonly Func<Inventory, int> MinRange = (Inventory Inventory) => Inventory.NibblesPerMessageMin;
+			internal static readonly Func<Inventory, int> MinRange = (Inventory inventory) => inventory.NibblesPerMessageMin;
 
-			internal static readonly Func<Inventory, int> MaxRange = (Inventory Inventory) => Inventory.NibblesPerMessageMax;
+			internal static readonly Func<Inventory, int> MaxRange = (Inventory inventory) => inventory.NibblesPerMessageMax;
 		}
 
 		internal static class CP_EventGeneration
@@ -499,9 +499,9 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal static readonly double DefaultValue = 2.5;
 
-			internal static readonly Func<Inventory, double> MinRange = (Inventory Inventory) => Inventory.VoltageMin;
+			internal static readonly Func<Inventory, double> MinRange = (Inventory inventory) => inventory.VoltageMin;
 
-			internal static readonly Func<Inventory, double> MaxRange = (Inventory Inventory) => Inventory.VoltageMax;
+			internal static readonly Func<Inventory, double> MaxRange = (Inventory inventory) => inventory.VoltageMax;
 
 			internal static readonly string Unit = "V";
 
@@ -529,11 +529,11 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
-			internal static readonly Func<Inventory, int> DefaultValue = (Inventory Inventory) => Inventory.LowTicksDefault;
+			internal static readonly Func<Inventory, int> DefaultValue = (Inventory inventory) => inventory.LowTicksDefault;
 
-			internal static readonly Func<Inventory, int> MinRange = (Inventory Inventory) => Inventory.LowTicksMin;
+			internal static readonly Func<Inventory, int> MinRange = (Inventory inventory) => inventory.LowTicksMin;
 
-			internal static readonly Func<Inventory, int> MaxRange = (Inventory Inventory) => Inventory.LowTicksMax;
+			internal static readonly Func<Inventory, int> MaxRange = (Inventory inventory) => inventory.LowTicksMax;
 
 			internal static readonly string Unit = "Ticks";
 
@@ -548,11 +548,11 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
-			internal static readonly Func<Inventory, int> DefaultValue = (Inventory Inventory) => Inventory.HighTicksSyncDefault;
+			internal static readonly Func<Inventory, int> DefaultValue = (Inventory inventory) => inventory.HighTicksSyncDefault;
 
-			internal static readonly Func<Inventory, int> MinRange = (Inventory Inventory) => Inventory.HighTicksSyncMin;
+			internal static readonly Func<Inventory, int> MinRange = (Inventory inventory) => inventory.HighTicksSyncMin;
 
-			internal static readonly Func<Inventory, int> MaxRange = (Inventory Inventory) => Inventory.HighTicksSyncMax;
+			internal static readonly Func<Inventory, int> MaxRange = (Inventory inventory) => inventory.HighTicksSyncMax;
 
 			internal static readonly string Unit = "Ticks";
 
@@ -567,11 +567,11 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
-			internal static readonly Func<Inventory, int> DefaultValue = (Inventory Inventory) => Inventory.ZeroTicksDefault;
+			internal static readonly Func<Inventory, int> DefaultValue = (Inventory inventory) => inventory.ZeroTicksDefault;
 
-			internal static readonly Func<Inventory, int> MinRange = (Inventory Inventory) => Inventory.ZeroTicksMin;
+			internal static readonly Func<Inventory, int> MinRange = (Inventory inventory) => inventory.ZeroTicksMin;
 
-			internal static readonly Func<Inventory, int> MaxRange = (Inventory Inventory) => Inventory.ZeroTicksMax;
+			internal static readonly Func<Inventory, int> MaxRange = (Inventory inventory) => inventory.ZeroTicksMax;
 
 			internal static readonly string Unit = "Ticks";
 
@@ -586,11 +586,11 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
-			internal static readonly Func<Inventory, double> DefaultValue = (Inventory Inventory) => Inventory.TickPeriodToleranceDefault;
+			internal static readonly Func<Inventory, double> DefaultValue = (Inventory inventory) => inventory.TickPeriodToleranceDefault;
 
-			internal static readonly Func<Inventory, double> MinRange = (Inventory Inventory) => Inventory.TickPeriodToleranceMin;
+			internal static readonly Func<Inventory, double> MinRange = (Inventory inventory) => inventory.TickPeriodToleranceMin;
 
-			internal static readonly Func<Inventory, double> MaxRange = (Inventory Inventory) => Inventory.TickPeriodToleranceMax;
+			internal static readonly Func<Inventory, double> MaxRange = (Inventory inventory) => inventory.TickPeriodToleranceMax;
 
 			internal static readonly string Unit = "%";
 
@@ -605,11 +605,11 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal static readonly DataModel.Path Path = ConfigParameters + ConfigParameterPath;
 
-			internal static readonly Func<Inventory, double> DefaultValue = (Inventory Inventory) => Inventory.NominalTickPeriodDefault;
+			internal static readonly Func<Inventory, double> DefaultValue = (Inventory inventory) => inventory.NominalTickPeriodDefault;
 
-			internal static readonly Func<Inventory, double> MinRange = (Inventory Inventory) => Inventory.NominalTickPeriodMin;
+			internal static readonly Func<Inventory, double> MinRange = (Inventory inventory) => inventory.NominalTickPeriodMin;
 
-			internal static readonly Func<Inventory, double> MaxRange = (Inventory Inventory) => Inventory.NominalTickPeriodMax;
+			internal static readonly Func<Inventory, double> MaxRange = (Inventory inventory) => inventory.NominalTickPeriodMax;
 
 			internal static readonly string Unit = "s";
 
