@@ -160,8 +160,8 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
         protected BinarySwitch GetUserRangeMode()
         {
-            var initMode = Helpers.GetValue(ParentBlock, DataModel.CP_UserRangeChecking.Path);
-            return (BinarySwitch)Enum.Parse(typeof(BinarySwitch), initMode.Value.ToString());
+            var userRangeChecking = Helpers.GetValue(ParentBlock, DataModel.CP_UserRangeChecking.Path);
+            return (BinarySwitch)Enum.Parse(typeof(BinarySwitch), userRangeChecking.Value.ToString());
         }
 
         private string TF_AP_CreateObjects(string OutParam, params string[] InParam)
@@ -288,10 +288,10 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
         {
             codeBlock.Append(CallAction("setTickPeriodInitial", Helpers.ToCode((double)fp_tickPeriod.InitialValue)));
             codeBlock.Append(CallFunc(nibbleVectorInitGlobalVar, "getNibbleVectorInitial"));
-            var snv = (int[])fp_nibbleVector.InitialValue;
+            var initialNibbleVector = (int[])fp_nibbleVector.InitialValue;
             for (int index = 0; index < fp_nibbleVector.Width; index++)
             {
-                codeBlock.Append(CodeBuilder.GenerateAssignment(string.Format("{0}[{1}]", nibbleVectorInitGlobalVar, Helpers.ToCode(index)), Helpers.ToCode(snv[index])));
+                codeBlock.Append(CodeBuilder.GenerateAssignment(string.Format("{0}[{1}]", nibbleVectorInitGlobalVar, Helpers.ToCode(index)), Helpers.ToCode(initialNibbleVector[index])));
             }
             codeBlock.Append(CallAction("setMessageCountInitial", fp_messageCount.InitialValue.ToString()));
             codeBlock.Append(CallAction("setDiagnosticInitial", fp_diagnostics.InitialValue.ToString()));
@@ -476,11 +476,11 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
         /// <param name="convert">the convert function to use</param>
         private void CreateVDFEntry<T>(string dataModelPath, string globalVar, string type, T min, T max, Func<object, IConvertible> convert) where T : IConvertible
         {
-            var wv = Helpers.GetValue(ParentBlock, dataModelPath);
+            var parameter = Helpers.GetValue(ParentBlock, dataModelPath);
             StructureInformation si = new StructureInformation(ParentBlock, @"Normal", "FunctionBlock");
             var vde = this.agent.AddVarExportDescription(globalVar, AccessVarType.Constant, type, si);
-            vde.TranslatableEntity = wv;
-            vde.InitialValues = new List<IConvertible>() { convert(wv.Value) };
+            vde.TranslatableEntity = parameter;
+            vde.InitialValues = new List<IConvertible>() { convert(parameter.Value) };
             vde.Range = new Range<T>(min, max);
         }
 

@@ -10,12 +10,12 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
             {
                 return oldArray;
             }
-            T[] ts = new T[newSize];
+            T[] newArray = new T[newSize];
             for (int i = 0; i < newSize; i++)
             {
-                ts[i] = (i < (int)oldArray.Length ? oldArray[i] : defaultValue);
+                newArray[i] = (i < (int)oldArray.Length ? oldArray[i] : defaultValue);
             }
-            return ts;
+            return newArray;
         }
 
         internal static void ResizeArrayWidth<T>(IWorkingValue val, int newSize, T defaultValue)
@@ -43,8 +43,8 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
         internal static torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionSignal GetFunctionSignal(torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionBlock parentBlock, DataModel.Path functionSignalName, DataModel.Path parentFunctionName)
         {
-            string str = string.Concat(new string[] { parentBlock.Parent.Id.typeName, ".", ((torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginBlockStructureElement)parentBlock).Name, ".", (string)parentFunctionName, "." });
-            torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionSignal functionPort = parentBlock.GetFunctionPort(string.Concat(str, (string)functionSignalName)) as torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionSignal;
+            string portIdPrefix = string.Concat(new string[] { parentBlock.Parent.Id.typeName, ".", ((torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginBlockStructureElement)parentBlock).Name, ".", (string)parentFunctionName, "." });
+            torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionSignal functionPort = parentBlock.GetFunctionPort(string.Concat(portIdPrefix, (string)functionSignalName)) as torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionSignal;
             return functionPort;
         }
 

@@ -29,17 +29,17 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
             return MathHelper.RoundValue(System.Convert.ToDouble(value), digits, rt);
         }
 
-        private static double CTDMax(object value)
+        private static double ConvertToDoubleMax(object value)
         {
             return ConvertToDouble(value, 3, RoundTreatment.RT_UP);
         }
 
-        private static double CTDMin(object value)
+        private static double ConvertToDoubleMin(object value)
         {
             return ConvertToDouble(value, 3, RoundTreatment.RT_DOWN);
         }
 
-        private static double CTD(object value, RoundTreatment rt)
+        private static double ConvertToDouble(object value, RoundTreatment rt)
         {
             return ConvertToDouble(value, 3, rt);
         }

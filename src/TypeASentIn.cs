@@ -162,7 +162,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
             nibblesPerMessageParameter.Range = new MinMaxRange<int>(
                 DataModel.CP_NibblesPerMessage.MinRange(inventory),
                 DataModel.CP_NibblesPerMessage.MaxRange(inventory));
-            nibblesPerMessageParameter.ActionEvent += UpdateNibblesPerMessageDependecies_ValueChanged;
+            nibblesPerMessageParameter.ActionEvent += UpdateNibblesPerMessageDependencies_ValueChanged;
 
             var thresholdParameter = block.GetConfigParameter(DataModel.CP_Threshold.ConfigParameterPath);
             thresholdParameter.Range = new MinMaxDoubleRange(
@@ -200,33 +200,33 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
                 DataModel.CP_NominalTickPeriod.MaxRange(inventory));
             nominalTickPeriodParameter.Unit = DataModel.CP_NominalTickPeriod.Unit;
 
-            var eventEnablerParameter = block.GetConfigParameter(DataModel.CP_EventGeneration.ConfigParameterPath);
-            eventEnablerParameter.Range = EnumOperator.GetStringItemRange<BinarySwitch>();
-            eventEnablerParameter.ActionEvent += UpdateEventEnableDependencies_ValueChanged;
+            var configParameter = block.GetConfigParameter(DataModel.CP_EventGeneration.ConfigParameterPath);
+            configParameter.Range = EnumOperator.GetStringItemRange<BinarySwitch>();
+            configParameter.ActionEvent += UpdateEventEnableDependencies_ValueChanged;
             // Read-only parameters, defaults needs to be evaluated anyhow
-            eventEnablerParameter = block.GetConfigParameter(DataModelStrings.TerminationOutputMode);
-            eventEnablerParameter.Enabled = false;
-            eventEnablerParameter = block.GetConfigParameter(DataModelStrings.InitializationMode);
-            eventEnablerParameter.Enabled = false;
-            eventEnablerParameter = block.GetConfigParameter(DataModelStrings.UserRangeChecking);
-            eventEnablerParameter.Enabled = false;
+            configParameter = block.GetConfigParameter(DataModelStrings.TerminationOutputMode);
+            configParameter.Enabled = false;
+            configParameter = block.GetConfigParameter(DataModelStrings.InitializationMode);
+            configParameter.Enabled = false;
+            configParameter = block.GetConfigParameter(DataModelStrings.UserRangeChecking);
+            configParameter.Enabled = false;
 
             // calculate Voltage and Current Limits based on Channel
             var maximumCurrentParameter = block.RootNode.GetValue(DataModel.CP_MaximumCurrent.Path);
             maximumCurrentParameter.Range = new MinMaxDoubleRange(inventory.CurrentMin, inventory.CurrentMax);
 
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_Diagnostics.Stop.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_Diagnostics.UserMin.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_Diagnostics.UserMax.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_MessageCount.Stop.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_MessageCount.UserMin.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_MessageCount.UserMax.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_NibbleVector.Stop.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_NibbleVector.UserMin.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_NibbleVector.UserMax.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_TickPeriod.Stop.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_TickPeriod.UserMin.Path, false);
-            DataModelHelper.SetValueEnabled(eventEnablerParameter, DataModel.F_SentIn.FP_TickPeriod.UserMax.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_Diagnostics.Stop.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_Diagnostics.UserMin.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_Diagnostics.UserMax.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_MessageCount.Stop.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_MessageCount.UserMin.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_MessageCount.UserMax.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_NibbleVector.Stop.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_NibbleVector.UserMin.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_NibbleVector.UserMax.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_TickPeriod.Stop.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_TickPeriod.UserMin.Path, false);
+            DataModelHelper.SetValueEnabled(configParameter, DataModel.F_SentIn.FP_TickPeriod.UserMax.Path, false);
 
         }
 
@@ -234,7 +234,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
         /// Updates the dependent nibble vectors (such as UserMin etc) after the NibblesPerMessage parameter value has been changed.
         /// </summary>
         [Action(ActionTarget.Level0)]
-        private void UpdateNibblesPerMessageDependecies_ValueChanged(object sender, ActionEventArgs e)
+        private void UpdateNibblesPerMessageDependencies_ValueChanged(object sender, ActionEventArgs e)
         {
             IWorkingValue workingValue = sender as IWorkingValue;
             if (workingValue == null)
