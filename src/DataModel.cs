@@ -30,7 +30,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			public static Path operator +(Path a, Path b)
 			{
-				return (Path)(a.str + "\\" + b.str);
+				return a.str + "\\" + b.str;
 			}
 		}
 
@@ -40,27 +40,27 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static readonly DataModel.Path InnerPorts = PluginIOFunctionLibrary.DataModelStrings.InnerPorts;
 
-		internal static readonly DataModel.Path UserRange = (DataModel.Path)"UserRange";
+		internal static readonly DataModel.Path UserRange = "UserRange";
 
-		internal static readonly DataModel.Path InitialValue = (DataModel.Path)"InitialValue";
+		internal static readonly DataModel.Path InitialValue = "InitialValue";
 
-		internal static readonly DataModel.Path TerminationValue = (DataModel.Path)"TerminationValue";
+		internal static readonly DataModel.Path TerminationValue = "TerminationValue";
 
-		internal static readonly DataModel.Path UserMinValue = (DataModel.Path)"UserMinimumValue";
+		internal static readonly DataModel.Path UserMinValue = "UserMinimumValue";
 
-		internal static readonly DataModel.Path UserMaxValue = (DataModel.Path)"UserMaximumValue";
+		internal static readonly DataModel.Path UserMaxValue = "UserMaximumValue";
 
-		internal static readonly DataModel.Path AbsoluteMinValue = (DataModel.Path)"AbsoluteMin";
+		internal static readonly DataModel.Path AbsoluteMinValue = "AbsoluteMin";
 
-		internal static readonly DataModel.Path AbsoluteMaxValue = (DataModel.Path)"AbsoluteMax";
+		internal static readonly DataModel.Path AbsoluteMaxValue = "AbsoluteMax";
 
 		internal static readonly DataModel.Path PluginSection = PluginIOFunctionLibrary.DataModelStrings.PluginSection;
 
-		internal static readonly DataModel.Path PortReadOnlyParameters = (DataModel.Path)"PortReadOnlyParameters";
+		internal static readonly DataModel.Path PortReadOnlyParameters = "PortReadOnlyParameters";
 
 		internal static readonly DataModel.Path TAConfiguration = PluginIOFunctionLibrary.DataModelStrings.TA_Configuration;
 
-		internal static readonly DataModel.Path ReplaceValue = (DataModel.Path)"ReplaceValue";
+		internal static readonly DataModel.Path ReplaceValue = "ReplaceValue";
 
 		internal static class CP_InitMode
 		{
@@ -85,27 +85,27 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class P_FunctionBlockName
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"FunctionBlockName";
+			internal static readonly DataModel.Path Name = "FunctionBlockName";
 
 			internal static readonly DataModel.Path Path = PluginIOFunctionLibrary.DataModelStrings.Properties + Name;
 		}
 
 		internal static class CP_CustomName
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"CustomName";
+			internal static readonly DataModel.Path Name = "CustomName";
 
 			internal static readonly DataModel.Path Path = ConfigParameters + Name;
 		}
 
 		internal static class F_SentIn
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"SentIn";
+			internal static readonly DataModel.Path Name = "SentIn";
 
 			internal static readonly DataModel.Path Path = Functions + Name;
 
 			internal static class FP_TickPeriod
 			{
-				internal static readonly DataModel.Path Name = (DataModel.Path)"TickPeriod";
+				internal static readonly DataModel.Path Name = "TickPeriod";
 
 				internal static readonly DataModel.Path BasePath = InnerPorts + DataModel.F_SentIn.FP_TickPeriod.Name;
 
@@ -170,7 +170,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal class FP_NibbleVector
 			{
-				internal static readonly DataModel.Path Name = (DataModel.Path)"NibbleVector";
+				internal static readonly DataModel.Path Name = "NibbleVector";
 
 				internal static readonly DataModel.Path BasePath = InnerPorts + Name;
 
@@ -244,7 +244,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal static class FP_MessageCount
 			{
-				internal static readonly DataModel.Path Name = (DataModel.Path)"MessageCount";
+				internal static readonly DataModel.Path Name = "MessageCount";
 
 				internal static readonly DataModel.Path BasePath = InnerPorts + Name;
 
@@ -322,7 +322,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 					All = 63
 				}
 
-				internal static readonly DataModel.Path Name = (DataModel.Path)"Diagnostics";
+				internal static readonly DataModel.Path Name = "Diagnostics";
 
 				internal static readonly DataModel.Path BasePath = InnerPorts + Name;
 
@@ -387,7 +387,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 			internal static class FP_Event
 			{
-				internal static readonly DataModel.Path Name = (DataModel.Path)"Event";
+				internal static readonly DataModel.Path Name = "Event";
 
 				internal static readonly DataModel.Path BasePath = InnerPorts + Name;
 
@@ -453,7 +453,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class F_SentInEvent
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"SentInEvent";
+			internal static readonly DataModel.Path Name = "SentInEvent";
 
 			internal static readonly DataModel.Path Path = Functions + Name;
 
@@ -465,7 +465,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class CP_NibblesPerMessage
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"NibblesPerMessage";
+			internal static readonly DataModel.Path Name = "NibblesPerMessage";
 
 			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
@@ -480,7 +480,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class CP_EventGeneration
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"EventGeneration";
+			internal static readonly DataModel.Path Name = "EventGeneration";
 
 			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
@@ -491,7 +491,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class CP_Threshold
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"Threshold";
+			internal static readonly DataModel.Path Name = "Threshold";
 
 			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
@@ -510,7 +510,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class CP_MeasurementPoint
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"MeasurementPoint";
+			internal static readonly DataModel.Path Name = "MeasurementPoint";
 
 			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
@@ -523,7 +523,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class CP_LowPulseTicks
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"LowPulseTicks";
+			internal static readonly DataModel.Path Name = "LowPulseTicks";
 
 			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
@@ -542,7 +542,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class CP_SynchronisationPulseHighTicks
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"SynchronisationPulseHighTicks";
+			internal static readonly DataModel.Path Name = "SynchronisationPulseHighTicks";
 
 			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
@@ -561,7 +561,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class CP_ZeroNibbleHighTicks
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"ZeroNibbleHighTicks";
+			internal static readonly DataModel.Path Name = "ZeroNibbleHighTicks";
 
 			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
@@ -580,7 +580,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class CP_TickPeriodTolerance
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"TickPeriodTolerance";
+			internal static readonly DataModel.Path Name = "TickPeriodTolerance";
 
 			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
@@ -599,7 +599,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class CP_NominalTickPeriod
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"NominalTickPeriod";
+			internal static readonly DataModel.Path Name = "NominalTickPeriod";
 
 			internal static readonly DataModel.Path ConfigParameterPath = DataModel.PluginSection + Name;
 
@@ -618,7 +618,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
 		internal static class CP_MaximumCurrent
 		{
-			internal static readonly DataModel.Path Name = (DataModel.Path)"Imax";
+			internal static readonly DataModel.Path Name = "Imax";
 
 			internal static readonly DataModel.Path Path = ConfigParameters + PluginSection + Name;
 		}

@@ -1,4 +1,5 @@
 using System.Globalization;
+using torneTec.HostCoreServer.PluginIOFunctionLibrary;
 
 namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 {
@@ -13,7 +14,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
             T[] newArray = new T[newSize];
             for (int i = 0; i < newSize; i++)
             {
-                newArray[i] = (i < (int)oldArray.Length ? oldArray[i] : defaultValue);
+                newArray[i] = (i < oldArray.Length ? oldArray[i] : defaultValue);
             }
             return newArray;
         }
@@ -23,7 +24,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
             bool enabled = val.Enabled;
             bool readOnly = val.ReadOnly;
             T[] value = (T[])val.Value;
-            if ((int)value.Length == newSize)
+            if (value.Length == newSize)
             {
                 return;
             }
@@ -34,49 +35,49 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
             val.Enabled = enabled;
         }
 
-        internal static torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionBlock GetFunctionBlock(this IWorkingValue val)
+        internal static IPluginFunctionBlock GetFunctionBlock(this IWorkingValue val)
         {
-            IWorkingNode root = (IWorkingNode)((IWorkingElement)val).Root;
-            IConsistentNode consistentElement = (IConsistentNode)((IWorkingElement)root).ConsistentElement;
-            return (torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionBlock)((System.Collections.Generic.IDictionary<string, object>)((IConsistentElement)consistentElement).Tags)[torneTec.HostCoreServer.PluginIOFunctionLibrary.DataModelStrings.FunctionBlockTag];
+            IWorkingNode root = (IWorkingNode)val.Root;
+            IConsistentNode consistentElement = (IConsistentNode)root.ConsistentElement;
+            return (IPluginFunctionBlock)consistentElement.Tags[DataModelStrings.FunctionBlockTag];
         }
 
-        internal static torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionSignal GetFunctionSignal(torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionBlock parentBlock, DataModel.Path functionSignalName, DataModel.Path parentFunctionName)
+        internal static IPluginFunctionSignal GetFunctionSignal(IPluginFunctionBlock parentBlock, DataModel.Path functionSignalName, DataModel.Path parentFunctionName)
         {
-            string portIdPrefix = string.Concat(new string[] { parentBlock.Parent.Id.typeName, ".", ((torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginBlockStructureElement)parentBlock).Name, ".", (string)parentFunctionName, "." });
-            torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionSignal functionPort = parentBlock.GetFunctionPort(string.Concat(portIdPrefix, (string)functionSignalName)) as torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionSignal;
+            string portIdPrefix = string.Concat(new string[] { parentBlock.Parent.Id.typeName, ".", parentBlock.Name, ".", parentFunctionName, "." });
+            IPluginFunctionSignal functionPort = parentBlock.GetFunctionPort(string.Concat(portIdPrefix, functionSignalName)) as IPluginFunctionSignal;
             return functionPort;
         }
 
-        internal static torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionEventPort GetEventPort(torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionBlock parentBlock, DataModel.Path functionSignalName, DataModel.Path parentFunctionName)
+        internal static IPluginFunctionEventPort GetEventPort(IPluginFunctionBlock parentBlock, DataModel.Path functionSignalName, DataModel.Path parentFunctionName)
         {
-            torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunction subElement = (torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunction)((torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginBlockStructureElement)parentBlock).GetSubElement((string)parentFunctionName);
+            IPluginFunction subElement = (IPluginFunction)parentBlock.GetSubElement(parentFunctionName);
             if (subElement != null)
             {
-                return (torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionEventPort)subElement.GetFunctionPort((string)functionSignalName);
+                return (IPluginFunctionEventPort)subElement.GetFunctionPort(functionSignalName);
             }
             return null;
         }
 
-        internal static IConsistentValue GetValue(torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionBlock block, DataModel.Path dataModelPath)
+        internal static IConsistentValue GetValue(IPluginFunctionBlock block, DataModel.Path dataModelPath)
         {
-            IConsistentValue value = ((torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginBlockStructureElement)block).RootNode.GetValue((string)dataModelPath);
+            IConsistentValue value = block.RootNode.GetValue(dataModelPath);
             return value;
         }
 
-        internal static void ApplyValue<T>(this torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionBlock block, string dataModelPath, System.Action<T> action)
+        internal static void ApplyValue<T>(this IPluginFunctionBlock block, string dataModelPath, System.Action<T> action)
         {
             IConsistentValue value;
-            if (((torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginBlockStructureElement)block).RootNode.TryGetValue(dataModelPath, out value))
+            if (block.RootNode.TryGetValue(dataModelPath, out value))
             {
                 action.Invoke((T)value.Value);
             }
         }
 
-        internal static bool CheckValue<T>(this torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginFunctionBlock block, string path, System.Predicate<T> predicate)
+        internal static bool CheckValue<T>(this IPluginFunctionBlock block, string path, System.Predicate<T> predicate)
         {
             IConsistentValue value;
-            if (!((torneTec.HostCoreServer.PluginIOFunctionLibrary.IPluginBlockStructureElement)block).RootNode.TryGetValue(path, out value))
+            if (!block.RootNode.TryGetValue(path, out value))
             {
                 return false;
             }
@@ -91,7 +92,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
         internal static IWorkingValue GetValue(IWorkingElement siblingElement, DataModel.Path dataModelPath)
         {
             IWorkingNode root = (IWorkingNode)siblingElement.Root;
-            IWorkingValue value = root.GetValue((string)dataModelPath);
+            IWorkingValue value = root.GetValue(dataModelPath);
             return value;
         }
     }

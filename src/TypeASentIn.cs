@@ -364,7 +364,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
         {
         }
 
-        public System.Collections.Generic.ICollection<string> ResourceFileNames {
+        public ICollection<string> ResourceFileNames {
             get {
                 // Resource file TypeName and any other from list
                 return new List<String>() { TypeName, commonResourceFileName };
@@ -393,7 +393,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
             }
         }
 
-        public torneTec.HostCoreServer.PluginIOFunctionLibrary.PluginBlockTypeInfo TypeId {
+        public PluginBlockTypeInfo TypeId {
             get {
                 return typeId;
             }
@@ -407,7 +407,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
 
         #endregion
 
-        public torneTec.HostCoreServer.IOFunctionLibrary.HilSystem.IElectricalInterfaceType EInterfaceType {
+        public IElectricalInterfaceType EInterfaceType {
             get {
                 return eInterfaceType;
             }
