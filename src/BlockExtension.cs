@@ -173,20 +173,16 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
         {
             StringBuilder codeBlock = new StringBuilder();
 
-            string tempStr = string.Empty;
-
             if (ValidIOAccess)
             {
-                tempStr = CodeBuilder.GenerateSinglelineComment("Bind driver to function module");
-                codeBlock.Append(tempStr);
+                codeBlock.Append(CodeBuilder.GenerateSinglelineComment("Bind driver to function module"));
                 foreach (var fmName in function.FunctionModulesVariableNames)
                 {
                     codeBlock.Append(string.Format("{0}->bindDriver(ErrorList, {1});", fmName, codeDriverVarName));
                 }
             }
 
-            tempStr = CodeBuilder.GenerateSinglelineComment("Bind IO channels to driver");
-            codeBlock.Append(tempStr);
+            codeBlock.Append(CodeBuilder.GenerateSinglelineComment("Bind IO channels to driver"));
 
             ResourceRequirement resReq = ParentBlock.HwRequirements.ConcreteRequirements.InternalTree;
             Dictionary<ChannelRole, int> resTableIndices = new Dictionary<ChannelRole, int>();
@@ -213,14 +209,13 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
                 sigChainGen.AddCodeFragment(string.Format("#define {0} DS_IO_MAP(g_ResourceMap, {1})", chMacro, resTableIndexValue),
                                             CCodeSection.Declaration);
 
-                tempStr = CodeBuilder.GenerateFcnCall("", string.Format("{0}->bindIoChannel", this.codeDriverVarName), new string[]
+                codeBlock.Append(CodeBuilder.GenerateFcnCall("", string.Format("{0}->bindIoChannel", this.codeDriverVarName), new string[]
                 {
                     "ErrorList",
                     string.Format("DsCIoChannel::getInstance(ErrorList, {0})", chMacro),
                     "DsNIoFuncSentIn::LogicalChannel::Default",
                     "DsNIoFuncSentIn::ChannelProperties::Enhancement::None | DsNIoFuncSentIn::ChannelProperties::Role::Default"
-                });
-                codeBlock.Append(tempStr);
+                }));
 
                 channelNumber++;
             }
@@ -396,8 +391,6 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
                     CreateCodeGenModelForFunctionSignal(fp_messageCount, TF_FP_MessageCount, SCGPortDirection.Out);
                 }
             }
-
-            var inv = new Inventory(eInterface.ChannelType);
 
             CreateVDFEntry(DataModel.CP_LowPulseTicks.Path, lowPulseTicsGlobalVar, DataModel.CP_LowPulseTicks.DataType, DataModel.CP_LowPulseTicks.MinRange,
                             DataModel.CP_LowPulseTicks.MaxRange, val => Convert.ToUInt32(val));

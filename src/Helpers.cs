@@ -45,8 +45,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
         internal static IPluginFunctionSignal GetFunctionSignal(IPluginFunctionBlock parentBlock, DataModel.Path functionSignalName, DataModel.Path parentFunctionName)
         {
             string portIdPrefix = string.Concat(new string[] { parentBlock.Parent.Id.typeName, ".", parentBlock.Name, ".", parentFunctionName, "." });
-            IPluginFunctionSignal functionPort = parentBlock.GetFunctionPort(string.Concat(portIdPrefix, functionSignalName)) as IPluginFunctionSignal;
-            return functionPort;
+            return parentBlock.GetFunctionPort(string.Concat(portIdPrefix, functionSignalName)) as IPluginFunctionSignal;
         }
 
         internal static IPluginFunctionEventPort GetEventPort(IPluginFunctionBlock parentBlock, DataModel.Path functionSignalName, DataModel.Path parentFunctionName)
@@ -61,8 +60,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
 
         internal static IConsistentValue GetValue(IPluginFunctionBlock block, DataModel.Path dataModelPath)
         {
-            IConsistentValue value = block.RootNode.GetValue(dataModelPath);
-            return value;
+            return block.RootNode.GetValue(dataModelPath);
         }
 
         internal static void ApplyValue<T>(this IPluginFunctionBlock block, string dataModelPath, System.Action<T> action)
@@ -92,8 +90,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn
         internal static IWorkingValue GetValue(IWorkingElement siblingElement, DataModel.Path dataModelPath)
         {
             IWorkingNode root = (IWorkingNode)siblingElement.Root;
-            IWorkingValue value = root.GetValue(dataModelPath);
-            return value;
+            return root.GetValue(dataModelPath);
         }
     }
 }
