@@ -99,7 +99,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
                     DataModel.F_SentIn.FP_TickPeriod.AbsoluteMin.Default(inventory),
                     DataModel.F_SentIn.FP_TickPeriod.AbsoluteMax.Default(inventory),
                     DataModel.F_SentIn.FP_TickPeriod.Unit,
-                    0).ManagePortConfigurationParams();
+                    DataModel.F_SentIn.FP_TickPeriod.SortingValue).ManagePortConfigurationParams();
 
             var nibbleVector = Enumerable.Repeat(
                 DataModel.F_SentIn.FP_NibbleVector.Initial.Default(inventory),
@@ -113,7 +113,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
                     DataModel.F_SentIn.FP_NibbleVector.AbsoluteMin.Default(inventory),
                     DataModel.F_SentIn.FP_NibbleVector.AbsoluteMax.Default(inventory),
                     DataModel.F_SentIn.FP_NibbleVector.Unit,
-                    1).ManagePortConfigurationParams();
+                    DataModel.F_SentIn.FP_NibbleVector.SortingValue).ManagePortConfigurationParams();
 
             codeBlock.AddNewFunctionSignal(
                     DataModel.F_SentIn.FP_MessageCount.Name,
@@ -124,7 +124,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
                     DataModel.F_SentIn.FP_MessageCount.AbsoluteMin.Default,
                     DataModel.F_SentIn.FP_MessageCount.AbsoluteMax.Default,
                     DataModel.F_SentIn.FP_MessageCount.Unit,
-                    2).ManagePortConfigurationParams();
+                    DataModel.F_SentIn.FP_MessageCount.SortingValue).ManagePortConfigurationParams();
 
             codeBlock.AddNewFunctionSignal(
                     DataModel.F_SentIn.FP_Diagnostics.Name,
@@ -134,7 +134,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
                     DataModel.F_SentIn.FP_Diagnostics.Stop.Default,
                     DataModel.F_SentIn.FP_Diagnostics.AbsoluteMin.Default,
                     DataModel.F_SentIn.FP_Diagnostics.AbsoluteMax.Default,
-                    DataModel.F_SentIn.FP_Diagnostics.Unit, 3).ManagePortConfigurationParams();
+                    DataModel.F_SentIn.FP_Diagnostics.Unit, DataModel.F_SentIn.FP_Diagnostics.SortingValue).ManagePortConfigurationParams();
 
             // Event path, as EventGeneration defaults to On
             var sentInEvent = block.AddToProxyNewFunction(DataModel.F_SentInEvent.Name, 1);
@@ -296,7 +296,7 @@ namespace torneTec.HostCoreServer.IOFunctionLibrary.TypeASentIn {
             else
             {
                 // Deactivate event path
-                block.DeleteFromProxyFunction("SentInEvent");
+                block.DeleteFromProxyFunction(DataModel.F_SentInEvent.Name);
             }
 
             DataModelHelper.UpdateWorkingStructure(workingValue);
